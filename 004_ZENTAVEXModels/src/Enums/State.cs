@@ -1,0 +1,176 @@
+using System.ComponentModel;
+
+namespace ZENTAVEX.Models.Enums
+{
+    /// <summary>
+    /// US states and D.C. Each Description attribute holds the display name, and the order here is
+    /// not strictly alphabetical.
+    /// </summary>
+    public enum State
+    {
+        /// <summary>
+        /// Value 0, with no Description, so an unset State reads as NoneSelected.
+        /// </summary>
+        NoneSelected,
+
+        [Description("Alabama")]
+        AL,
+
+        [Description("Alaska")]
+        AK,
+
+        [Description("Arkansas")]
+        AR,
+
+        [Description("Arizona")]
+        AZ,
+
+        [Description("California")]
+        CA,
+
+        [Description("Colorado")]
+        CO,
+
+        [Description("Connecticut")]
+        CT,
+
+        /// <summary>
+        /// The display text is "D.C." rather than the full district name.
+        /// </summary>
+        [Description("D.C.")]
+        DC,
+
+        [Description("Delaware")]
+        DE,
+
+        [Description("Florida")]
+        FL,
+
+        [Description("Georgia")]
+        GA,
+
+        [Description("Hawaii")]
+        HI,
+
+        [Description("Iowa")]
+        IA,
+
+        [Description("Idaho")]
+        ID,
+
+        [Description("Illinois")]
+        IL,
+
+        [Description("Indiana")]
+        IN,
+
+        [Description("Kansas")]
+        KS,
+
+        [Description("Kentucky")]
+        KY,
+
+        [Description("Louisiana")]
+        LA,
+
+        [Description("Massachusetts")]
+        MA,
+
+        [Description("Maryland")]
+        MD,
+
+        [Description("Maine")]
+        ME,
+
+        [Description("Michigan")]
+        MI,
+
+        [Description("Minnesota")]
+        MN,
+
+        [Description("Missouri")]
+        MO,
+
+        [Description("Mississippi")]
+        MS,
+
+        [Description("Montana")]
+        MT,
+
+        [Description("North Carolina")]
+        NC,
+
+        [Description("North Dakota")]
+        ND,
+
+        [Description("Nebraska")]
+        NE,
+
+        [Description("New Hampshire")]
+        NH,
+
+        [Description("New Jersey")]
+        NJ,
+
+        [Description("New Mexico")]
+        NM,
+
+        [Description("Nevada")]
+        NV,
+
+        [Description("New York")]
+        NY,
+
+        /// <summary>
+        /// OK comes before OH here, so the numeric values do not follow alphabetical order of the
+        /// codes.
+        /// </summary>
+        [Description("Oklahoma")]
+        OK,
+
+        [Description("Ohio")]
+        OH,
+
+        [Description("Oregon")]
+        OR,
+
+        [Description("Pennsylvania")]
+        PA,
+
+        [Description("Rhode Island")]
+        RI,
+
+        [Description("South Carolina")]
+        SC,
+
+        [Description("South Dakota")]
+        SD,
+
+        [Description("Tennessee")]
+        TN,
+
+        [Description("Texas")]
+        TX,
+
+        [Description("Utah")]
+        UT,
+
+        [Description("Virginia")]
+        VA,
+
+        [Description("Vermont")]
+        VT,
+
+        [Description("Washington")]
+        WA,
+
+        [Description("Wisconsin")]
+        WI,
+
+        [Description("West Virginia")]
+        WV,
+
+        [Description("Wyoming")]
+        WY
+    }
+}
