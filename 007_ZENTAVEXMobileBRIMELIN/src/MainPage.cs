@@ -15,6 +15,7 @@ public partial class MainPage : Maui.MVVM.InitPage
     {
         base.OnHandlerChanged();
 
+#if ANDROID
         // The cast assumes the handler is already attached and the platform view is the Android
         // WebView; this override runs once a handler is set.
         var nativeWebView = ( webView.Handler! as IWebViewHandler )!.PlatformView as Android.Webkit.WebView;
@@ -31,5 +32,6 @@ public partial class MainPage : Maui.MVVM.InitPage
             // https://developer.android.com/reference/android/webkit/WebView.html#setDownloadListener(android.webkit.DownloadListener)
             nativeWebView.SetDownloadListener( new FileDownloadListener( viewModel.DidInterceptUrlAsync ) );
         }
+#endif
     }
 }

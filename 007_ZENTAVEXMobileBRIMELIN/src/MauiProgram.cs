@@ -3,7 +3,9 @@ using CommunityToolkit.Maui;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using Microsoft.Maui.Platform;
+#if ANDROID
 using ZENTAVEX.Mobile.BRIMELIN.Platforms.Android;
+#endif
 using ZENTAVEX.Mobile.BRIMELIN.Services;
 using ZENTAVEX.Mobile.BRIMELIN.Services.Interfaces;
 using ZENTAVEX.Mobile.Maui;
@@ -35,7 +37,9 @@ public static class MauiProgram
             .ConfigureMauiHandlers(handlers => {
                 // Every WebView gets the Android handler that exposes the print bridge to page
                 // script.
+#if ANDROID
                 handlers.AddHandler<WebView, MyWebViewHandler>();
+#endif
             });
 
         builder.Services.AddPages(Assembly.GetExecutingAssembly());

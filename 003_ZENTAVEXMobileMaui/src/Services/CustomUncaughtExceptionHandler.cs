@@ -1,3 +1,4 @@
+#if ANDROID
 namespace ZENTAVEX.Mobile.Maui.Services;
 
 using System;
@@ -26,3 +27,5 @@ internal class CustomUncaughtExceptionHandler : Java.Lang.Object, Java.Lang.Thre
         _callback(e);
     }
 }
+
+#endif

@@ -42,6 +42,7 @@ namespace ZENTAVEX.Mobile.Maui.Services
 
         private static void PlatformSpecificExceptionHandlerSetup()
         {
+#if ANDROID
             Android.Runtime.AndroidEnvironment.UnhandledExceptionRaiser += (sender, args) =>
             {
                 // Leaving it unhandled lets the Android runtime still end the process; the log is
@@ -49,6 +50,11 @@ namespace ZENTAVEX.Mobile.Maui.Services
                 args.Handled = false;
                 UnhandledException?.Invoke(sender, new UnhandledExceptionEventArgs(args.Exception, true));
             };
+
+            // Java-side throwables that no thread caught reach the same event as the .NET ones.
+            Java.Lang.Thread.DefaultUncaughtExceptionHandler = new CustomUncaughtExceptionHandler(throwable =>
+                UnhandledException?.Invoke(null, new UnhandledExceptionEventArgs(throwable, true)));
+#endif
         }
 
         public static MauiAppBuilder HandleCrashLog(this MauiAppBuilder builder, Func<Crashlog, bool> handleCrashLog)

@@ -27,7 +27,7 @@ public class PromptService : IPromptService
         return spinner;
     }
 
-    public async Task<string> ShowActionSheetAsync(string title, string cancel, string destructive, string[] buttons)
+    public async Task<string> ShowActionSheetAsync(string title, string cancel, string destructive, params string[] buttons)
     {
         // Returns the label of the button the user chose, including the cancel or destructive
         // label.

@@ -108,7 +108,7 @@ public class TokenlessRestService : ITokenlessRestService
 
         // The request body is logged at information level before sending, so it reaches any sink
         // enabled at that level.
-        logger.LogInformation(logger.LogObject(data), "{httpAction} to {endpoint}", httpAction, endpoint);
+        logger.LogObject(data).LogInformation("{httpAction} to {endpoint}", httpAction, endpoint);
 
         var json = JsonSerializer.Serialize(data);
         using StringContent content = new(json, Encoding.UTF8, "application/json");
@@ -116,7 +116,7 @@ public class TokenlessRestService : ITokenlessRestService
 
         // Non-success codes are returned, not thrown; network errors and timeouts still surface as
         // exceptions from PostAsync.
-        logger.LogTrace(logger.LogObject(response), "Code {statusCode} from {httpAction} to {endpoint}", response.StatusCode, httpAction, endpoint);
+        logger.LogObject(response).LogTrace("Code {statusCode} from {httpAction} to {endpoint}", response.StatusCode, httpAction, endpoint);
 
         return response;
     }
@@ -148,7 +148,7 @@ public class TokenlessRestService : ITokenlessRestService
 
         var response = await client.GetAsync(baseUrl + endpoint, cancellationToken);
 
-        logger.LogTrace(logger.LogObject(response), "Code {statusCode} from {httpAction} to {endpoint}", response.StatusCode, httpAction, endpoint);
+        logger.LogObject(response).LogTrace("Code {statusCode} from {httpAction} to {endpoint}", response.StatusCode, httpAction, endpoint);
 
         return response;
     }

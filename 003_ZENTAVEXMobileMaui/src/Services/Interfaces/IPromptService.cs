@@ -11,7 +11,7 @@ public interface IPromptService
         /// only if the caller supplies them.
         /// </summary>
         Popup ShowProgressSpinner(string message, CancellationTokenSource cancellationToken = null, string cancelMessage = null, System.Action onCancel = null);
-        Task<string> ShowActionSheetAsync(string title, string cancel, string destructive, string[] buttons);
+        Task<string> ShowActionSheetAsync(string title, string cancel, string destructive, params string[] buttons);
         Task ShowAlertAsync(string title, string message, string okButtonLabel = "Ok");
         Task<bool> ShowConfirmAsync(string message, string title = null, string okText = "Ok", string cancelText = "Cancel");
     }
