@@ -62,15 +62,13 @@ public class AttachmentService : IAttachmentService
 
     private static async Task<Attachment> FromFileAsync(FileResult file)
     {
-        using var stream = await file.OpenReadAsync();
-        using var memory = new MemoryStream();
-        await stream.CopyToAsync(memory);
+        var bytes = await File.ReadAllBytesAsync(file.FullPath);
         return new Attachment
         {
-            AttachmentData = Convert.ToBase64String(memory.ToArray()),
+            AttachmentData = Convert.ToBase64String(bytes),
             AttachmentFileName = file.FileName,
             FileType = FileTypeOf(file.FileName),
-            FileSize = memory.Length
+            FileSize = bytes.Length
         };
     }
 

@@ -1,0 +1,16 @@
+using ZENTAVEX.Mobile.BRIMELIN;
+
+namespace ZENTAVEX.Tests;
+
+public class AppTests
+{
+    [Fact]
+    public void StartShowsMainPageWithItsViewModelAndTheSplash()
+    {
+        using var run = new PhoneRun();
+        var page = Assert.IsType<MainPage>(run.Phone.Window.Page);
+        var viewModel = Assert.IsType<MainViewModel>(page.BindingContext);
+        Assert.Same(page.FindByName<WebView>("webView"), viewModel.WebView);
+        Assert.Equal("screen: splash", run.Phone.Shown.First(s => s.StartsWith("screen:")));
+    }
+}
