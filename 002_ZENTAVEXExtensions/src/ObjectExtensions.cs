@@ -178,7 +178,7 @@ namespace ZENTAVEX.Extensions
         }
 
         /// <summary>
-        /// "true"/"false" in any case parse directly; "0" maps to true and "1" to false; any other
+        /// "true"/"false" in any case parse directly; "1" maps to true and "0" to false; any other
         /// text gives the fallback.
         /// </summary>
         public static bool AsBoolean(this object value, bool defaultValue = false)
@@ -191,8 +191,8 @@ namespace ZENTAVEX.Extensions
 
             return value.ToString() switch
             {
-                "0" => true,
-                "1" => false,
+                "1" => true,
+                "0" => false,
                 _ => defaultValue,
             };
         }

@@ -13,8 +13,8 @@ namespace ZENTAVEX.Models
         public PhoneType PhoneType { get; set; }
 
         /// <summary>
-        /// Returns null for a blank number. Numbers of 10 or 7 characters are formatted, and any
-        /// other length is returned unchanged.
+        /// Returns null for a blank number. Numbers of 10 or 7 digits are formatted, whatever
+        /// separators they hold, and any other number is returned unchanged.
         /// </summary>
         public string FormattedNumber
         {
@@ -26,12 +26,12 @@ namespace ZENTAVEX.Models
                 }
 
                 var formatted = new StringBuilder();                
-                // Only digits are kept, but the length checks below test Number and not chars.
+                // Only digits are kept, and the length checks below count them.
                 char[] chars = Number.ToCharArray().Where(c => char.IsDigit(c)).ToArray();
 
                 // Example: "5551234567" becomes "(555)123-4567", and with extension "12" it
                 // becomes "(555)123-4567 Ex.: 12".
-                if (Number.Length == 10)
+                if (chars.Length == 10)
                 {
                     formatted.Append("(");
                     formatted.Append(chars[0]);
@@ -52,7 +52,7 @@ namespace ZENTAVEX.Models
                         formatted.Append(" Ex.: " + Extension);
                     }
                 }
-                else if (Number.Length == 7)
+                else if (chars.Length == 7)
                 {
                     formatted.Append(chars[0]);
                     formatted.Append(chars[1]);
@@ -70,8 +70,7 @@ namespace ZENTAVEX.Models
                 }
                 else
                 {
-                    // Any other length, including a number with separators, is returned exactly as
-                    // stored.
+                    // Any other number of digits is returned exactly as stored.
                     return Number;
                 }
 

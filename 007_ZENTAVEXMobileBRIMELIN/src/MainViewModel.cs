@@ -5,6 +5,7 @@ using ZENTAVEX.Mobile.BRIMELIN.Resources.Strings;
 using ZENTAVEX.Mobile.BRIMELIN.Services.Interfaces;
 using ZENTAVEX.Mobile.Maui.MVVM;
 using ZENTAVEX.Mobile.Maui.Services.Interfaces;
+using System.Globalization;
 using System.Web;
 
 namespace ZENTAVEX.Mobile.BRIMELIN;
@@ -150,9 +151,8 @@ public partial class MainViewModel : ObservableObject, IInitViewModel
                 // Takes the text between "@" and the first "z/" after it, then splits on commas;
                 // the zoom part is ignored.
                 string[] coordinates = url.Substring( start + 1, end - 1 ).Split( ',' );
-                // Parsing uses the current culture, so the coordinates may fail to parse on
-                // devices whose decimal separator is a comma.
-                if( coordinates.Count( ) >= 2 && double.TryParse( coordinates[ 0 ], out var latitude ) && double.TryParse( coordinates[ 1 ], out var longitude ) )
+                // The link always writes the coordinates with a dot, whatever the phone's culture.
+                if( coordinates.Count( ) >= 2 && double.TryParse( coordinates[ 0 ], CultureInfo.InvariantCulture, out var latitude ) && double.TryParse( coordinates[ 1 ], CultureInfo.InvariantCulture, out var longitude ) )
                 {
                     await HandleMapAsync( url, latitude, longitude );
                 }

@@ -9,7 +9,7 @@ using Microsoft.Maui.Devices;
 using Microsoft.Maui.Media;
 using Microsoft.Maui.Storage;
 
-namespace ZENTAVEX.Phone;
+namespace StandInPhone;
 
 internal static class Essentials
 {

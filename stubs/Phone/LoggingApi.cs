@@ -6,7 +6,7 @@ using System.Text.Json;
 using ZENTAVEX.Models;
 using ZENTAVEX.Models.Logging.Queue;
 
-namespace ZENTAVEX.Phone;
+namespace StandInPhone;
 
 public sealed class LoggingApi : IDisposable
 {

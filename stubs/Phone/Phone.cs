@@ -11,7 +11,7 @@ using Microsoft.Maui.Platform;
 using ZENTAVEX.Mobile.BRIMELIN;
 using ZENTAVEX.Mobile.Maui.Services.Interfaces;
 
-namespace ZENTAVEX.Phone;
+namespace StandInPhone;
 
 public sealed class Phone : IDisposable
 {

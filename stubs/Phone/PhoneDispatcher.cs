@@ -3,7 +3,7 @@
 using System.Collections.Concurrent;
 using Microsoft.Maui.Dispatching;
 
-namespace ZENTAVEX.Phone;
+namespace StandInPhone;
 
 public sealed class PhoneDispatcher : IDispatcher, IDispatcherProvider
 {
@@ -40,8 +40,15 @@ public sealed class PhoneDispatcher : IDispatcher, IDispatcherProvider
     public void Run(TimeSpan idle, TimeSpan max, Func<bool>? until = null)
     {
         var end = DateTime.UtcNow + max;
-        while (until?.Invoke() != true && DateTime.UtcNow < end && queue.TryTake(out var work, idle))
-            work();
+        var idleEnd = DateTime.UtcNow + idle;
+        while (until?.Invoke() != true && DateTime.UtcNow < end && DateTime.UtcNow < idleEnd)
+        {
+            if (queue.TryTake(out var work, 20))
+            {
+                work();
+                idleEnd = DateTime.UtcNow + idle;
+            }
+        }
     }
 
     private sealed class PhoneSynchronizationContext(PhoneDispatcher dispatcher) : SynchronizationContext

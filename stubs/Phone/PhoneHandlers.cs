@@ -5,7 +5,7 @@ using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Handlers;
 using Microsoft.Maui.Platform;
 
-namespace ZENTAVEX.Phone;
+namespace StandInPhone;
 
 /// <summary>
 /// Answers the handler factory and the dialog delegates for the window, and passes everything

@@ -9,7 +9,7 @@
 //   # ...                          a comment
 // The phone's storage is kept in --storage DIR (default: a folder in the temp folder), so the next
 // start finds the crash log, the preferences and the saved files.
-using ZENTAVEX.Phone;
+using StandInPhone;
 
 var storage = args.SkipWhile(a => a != "--storage").Skip(1).FirstOrDefault()
     ?? Path.Combine(Path.GetTempPath(), "zentavex-phone");

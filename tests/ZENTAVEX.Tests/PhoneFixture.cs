@@ -1,4 +1,4 @@
-using ZENTAVEX.Phone;
+using StandInPhone;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -11,11 +11,21 @@ public sealed class PhoneRun : IDisposable
 {
     public PhoneRun(string? loggingApiUrl = null, string? folder = null)
     {
-        Phone = new Phone.Phone(folder ?? Directory.CreateTempSubdirectory("zentavex-test").FullName);
+        Phone = new StandInPhone.Phone(folder ?? Directory.CreateTempSubdirectory("zentavex-test").FullName);
         Phone.Start(loggingApiUrl);
     }
 
-    public Phone.Phone Phone { get; }
+    public StandInPhone.Phone Phone { get; }
     public T Service<T>() where T : notnull => Phone.App.Services.GetRequiredService<T>();
+
+    /// <summary>
+    /// Runs the phone's UI thread until the app's task ends; tests run on that thread.
+    /// </summary>
+    public void Wait(Task task)
+    {
+        Phone.Dispatcher.Run(TimeSpan.FromSeconds(10), TimeSpan.FromSeconds(10), () => task.IsCompleted);
+        task.GetAwaiter().GetResult();
+    }
+
     public void Dispose() => Phone.Dispose();
 }

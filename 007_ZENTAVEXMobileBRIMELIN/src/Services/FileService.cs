@@ -92,7 +92,7 @@ public class FileService : IFileService
         var fileNameStartIndex = url.LastIndexOf('/');
         if (fileNameStartIndex > -1)
         {
-            fileName = url[fileNameStartIndex..];
+            fileName = url[(fileNameStartIndex + 1)..];
         }
 
         await Task.Run(async () =>
