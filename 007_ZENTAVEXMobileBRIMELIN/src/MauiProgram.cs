@@ -42,6 +42,7 @@ public static class MauiProgram
 #endif
             });
 
+        StartupExtensions.UseJsonSettings(builder, Assembly.GetExecutingAssembly());
         builder.Services.AddPages(Assembly.GetExecutingAssembly());
         AddServices(builder.Services);
 

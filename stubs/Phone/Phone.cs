@@ -83,7 +83,7 @@ public sealed class Phone : IDisposable
         Settle();
     }
 
-    private static void SendNavigatedTo(Page page)
+    public static void SendNavigatedTo(Page page)
     {
         var args = (NavigatedToEventArgs)typeof(NavigatedToEventArgs)
             .GetConstructors(BindingFlags.Instance | BindingFlags.NonPublic)
@@ -165,9 +165,9 @@ public sealed class Phone : IDisposable
     /// <summary>
     /// The topmost view of the page that is visible: the splash, the portal or the offline notice.
     /// </summary>
-    public string Screen()
+    public string Screen(Page? page = null)
     {
-        var top = (Window.Page as ContentPage)?.Content is Layout layout ? layout.Children.OfType<View>().LastOrDefault(v => v.IsVisible) : null;
+        var top = ((page ?? Window.Page) as ContentPage)?.Content is Layout layout ? layout.Children.OfType<View>().LastOrDefault(v => v.IsVisible) : null;
         return top switch
         {
             WebView { Source: HtmlWebViewSource } => "splash",
