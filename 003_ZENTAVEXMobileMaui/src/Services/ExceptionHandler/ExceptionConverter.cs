@@ -30,7 +30,7 @@ internal class ExceptionConverter : JsonConverter<Exception>
 		// found.
 		while (!hasInnerException && reader.Read() && (reader.TokenType != JsonTokenType.EndObject || reader.CurrentDepth != currentDepth))
 		{
-			if (reader.TokenType == JsonTokenType.PropertyName)
+			if (reader.TokenType == JsonTokenType.PropertyName && reader.CurrentDepth == currentDepth + 1)
 			{
 				string? propertyName = reader.GetString();
 
