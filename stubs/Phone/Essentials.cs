@@ -16,7 +16,7 @@ internal static class Essentials
     public static void Install(Phone phone)
     {
         Set(typeof(AppInfo), new PhoneAppInfo());
-        Set(typeof(DeviceInfo), new PhoneDeviceInfo());
+        Set(typeof(DeviceInfo), new PhoneDeviceInfo(phone.Platform));
         Set(typeof(Preferences), new PhonePreferences(Path.Combine(phone.Folder, "preferences.json")));
         Set(typeof(FileSystem), new PhoneFileSystem(phone.Folder));
         Set(typeof(SecureStorage), new PhoneSecureStorage());
@@ -49,14 +49,14 @@ internal sealed class PhoneAppInfo : IAppInfo
     public void ShowSettingsUI() { }
 }
 
-internal sealed class PhoneDeviceInfo : IDeviceInfo
+internal sealed class PhoneDeviceInfo(DevicePlatform platform) : IDeviceInfo
 {
     public string Model => "Stand-in phone";
     public string Manufacturer => "ZENTAVEX";
     public string Name => "phone";
     public string VersionString => "14";
     public Version Version => new(14, 0);
-    public DevicePlatform Platform => DevicePlatform.Android;
+    public DevicePlatform Platform => platform;
     public DeviceIdiom Idiom => DeviceIdiom.Phone;
     public DeviceType DeviceType => DeviceType.Virtual;
 }

@@ -52,10 +52,15 @@ public sealed class Phone : IDisposable
     }
 
     /// <summary>
-    /// Installs the phone, starts the app and sends the page its NavigatedTo; the app's logging
-    /// goes to <paramref name="loggingApiUrl"/> when given.
+    /// The platform the phone reports; Android unless a test sets another before Start.
     /// </summary>
-    public void Start(string? loggingApiUrl = null)
+    public DevicePlatform Platform { get; set; } = DevicePlatform.Android;
+
+    /// <summary>
+    /// Installs the phone, starts the app (the BRIMELIN app unless another is given) and sends the
+    /// page its NavigatedTo; the app's logging goes to <paramref name="loggingApiUrl"/> when given.
+    /// </summary>
+    public void Start(string? loggingApiUrl = null, Func<MauiApp>? createApp = null)
     {
         Dispatcher = new PhoneDispatcher();
         DispatcherProvider.SetCurrent(Dispatcher);
@@ -64,7 +69,7 @@ public sealed class Phone : IDisposable
         Popup.Closed += OnPopupClosed;
         Snackbar.Shown += OnSnackbarShown;
 
-        App = MauiProgram.CreateMauiApp();
+        App = (createApp ?? MauiProgram.CreateMauiApp)();
         if (loggingApiUrl is not null)
             App.Services.GetRequiredService<ITokenlessRestService>().SetBaseUrl(loggingApiUrl);
         App.Services.GetRequiredService<ILifecycleEventService>()
@@ -79,7 +84,7 @@ public sealed class Phone : IDisposable
         SendNavigatedTo(Window.Page!);
         ShowScreen();
 
-        Dispatcher.Run(TimeSpan.FromSeconds(15), TimeSpan.FromSeconds(15), () => MainBrowser?.Loaded == true);
+        Dispatcher.Run(TimeSpan.FromSeconds(15), TimeSpan.FromSeconds(15), () => MainBrowser is null || MainBrowser.Loaded);
         Settle();
     }
 

@@ -9,10 +9,11 @@ namespace ZENTAVEX.Tests;
 /// </summary>
 public sealed class PhoneRun : IDisposable
 {
-    public PhoneRun(string? loggingApiUrl = null, string? folder = null)
+    public PhoneRun(string? loggingApiUrl = null, string? folder = null, DevicePlatform? platform = null, Func<MauiApp>? createApp = null)
     {
         Phone = new StandInPhone.Phone(folder ?? Directory.CreateTempSubdirectory("zentavex-test").FullName);
-        Phone.Start(loggingApiUrl);
+        Phone.Platform = platform ?? DevicePlatform.Android;
+        Phone.Start(loggingApiUrl, createApp);
     }
 
     public StandInPhone.Phone Phone { get; }
