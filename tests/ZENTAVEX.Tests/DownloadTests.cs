@@ -26,6 +26,7 @@ public class DownloadTests
         var content = "date,amount\n2026-11-01,42.10\n"u8.ToArray();
         run.Phone.Blobs["blob:https://www.gasutility.example/7d1e"] = $"data:{mimeType};base64,{Convert.ToBase64String(content)}";
         run.Phone.Tap("blob:https://www.gasutility.example/7d1e");
+        run.Until(() => run.Phone.Shown.Contains("popup closed: ProgressSpinner"));
 
         var saved = Path.Combine(run.Phone.Folder, "AppData", "Documents", fileName);
         Assert.Equal(content, File.ReadAllBytes(saved));
@@ -41,6 +42,7 @@ public class DownloadTests
         using var run = new PhoneRun();
         run.Phone.Blobs["blob:https://www.gasutility.example/7d1e"] = result;
         run.Phone.Tap("blob:https://www.gasutility.example/7d1e");
+        run.Until(() => run.Phone.Shown.Contains("popup closed: ProgressSpinner"));
 
         Assert.Equal(snackBar, run.Phone.Shown.SingleOrDefault(s => s.StartsWith("snack bar")));
         Assert.Contains("popup closed: ProgressSpinner", run.Phone.Shown);

@@ -28,5 +28,13 @@ public sealed class PhoneRun : IDisposable
         task.GetAwaiter().GetResult();
     }
 
+    /// <summary>
+    /// Runs the phone's UI thread until the condition holds (work on other threads may come late).
+    /// </summary>
+    public void Until(Func<bool> condition)
+    {
+        Phone.Dispatcher.Run(TimeSpan.FromSeconds(10), TimeSpan.FromSeconds(10), condition);
+    }
+
     public void Dispose() => Phone.Dispose();
 }

@@ -34,6 +34,7 @@ public class SharedLibraryTests
         run.Phone.Settle();
         Assert.Equal(["Take photo", "Choose photo", "Choose file", "Cancel"], run.Phone.OpenDialog!.Buttons);
         run.Phone.Answer(source);
+        run.Until(() => attachment is not null);
 
         Assert.Contains($"{picked}: {file}", run.Phone.Shown);
         Assert.Equal("meter.jpg", attachment!.AttachmentFileName);
@@ -73,20 +74,21 @@ public class SharedLibraryTests
         run.Phone.Settle();
         run.Phone.Answer("OneDrive");
 
+        run.Until(() => (Shell.Current.CurrentPage?.BindingContext as FileDirectoryViewModel)?.Source is not null);
         var page = Assert.IsType<FileDirectoryPage>(Shell.Current.CurrentPage);
         var viewModel = (FileDirectoryViewModel)page.BindingContext;
         Assert.Equal(["Bills", "readme.txt"], viewModel.Source.Select(i => i.Item.Name));
 
         var bills = viewModel.Source[0];
         ((IVisualTreeElement)page).GetVisualTreeDescendants().OfType<TreeView>().First(t => t.BindingContext == bills).OnNodeTapped();
-        run.Phone.Settle();
+        run.Until(() => bills.Children is not null);
         Assert.True(bills.ShowChildren);
         var year = Assert.Single(bills.Children);
         viewModel.FolderExpandedCommand.Execute(year);
-        run.Phone.Settle();
+        run.Until(() => year.Children is not null);
 
         viewModel.ItemTappedCommand.Execute(year.Children.Single());
-        run.Phone.Settle();
+        run.Until(() => attachment is not null);
 
         Assert.IsNotType<FileDirectoryPage>(Shell.Current.CurrentPage);
         Assert.Equal("november.pdf", attachment!.AttachmentFileName);
