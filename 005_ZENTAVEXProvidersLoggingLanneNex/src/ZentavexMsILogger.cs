@@ -93,8 +93,9 @@ public sealed class ZentavexMsILogger : ILogger
         {
             if (disposables is not null)
             {
-                // Scopes are disposed in the order they were opened. BeginScope may return null,
-                // so nulls are skipped.
+                // Scopes are disposed in the reverse order they were opened, as a scope stack
+                // unwinds. BeginScope may return null, so nulls are skipped.
+                disposables.Reverse();
                 disposables.ForEach(d =>
                 {
                     if (d is not null)

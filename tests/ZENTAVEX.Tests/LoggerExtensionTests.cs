@@ -12,27 +12,27 @@ namespace ZENTAVEX.Tests;
 public class LoggerExtensionTests
 {
     /// <summary>
-    /// Records each entry with the scopes open while it was written.
+    /// Records each entry with the scopes open while it was written, kept as logging providers
+    /// keep them.
     /// </summary>
     private sealed class RecordingLogger : Microsoft.Extensions.Logging.ILogger
     {
-        private readonly List<object> scopes = new();
+        private readonly LoggerExternalScopeProvider scopes = new();
         public List<(LogLevel Level, EventId Id, string Message, Dictionary<string, object> Scopes)> Entries { get; } = new();
 
-        public IDisposable BeginScope<TState>(TState state) where TState : notnull
-        {
-            scopes.Add(state);
-            return new Scope(() => scopes.Remove(state));
-        }
+        public IDisposable BeginScope<TState>(TState state) where TState : notnull => scopes.Push(state);
 
         public bool IsEnabled(LogLevel logLevel) => true;
 
-        public void Log<TState>(LogLevel logLevel, EventId eventId, TState state, Exception? exception, Func<TState, Exception?, string> formatter) =>
-            Entries.Add((logLevel, eventId, formatter(state, exception), scopes.OfType<Dictionary<string, object>>().SelectMany(d => d).ToDictionary()));
-
-        private sealed class Scope(Action end) : IDisposable
+        public void Log<TState>(LogLevel logLevel, EventId eventId, TState state, Exception? exception, Func<TState, Exception?, string> formatter)
         {
-            public void Dispose() => end();
+            var open = new Dictionary<string, object>();
+            scopes.ForEachScope((scope, all) =>
+            {
+                foreach (var pair in (Dictionary<string, object>)scope!)
+                    all[pair.Key] = pair.Value;
+            }, open);
+            Entries.Add((logLevel, eventId, formatter(state, exception), open));
         }
     }
 
