@@ -12,5 +12,6 @@ public class AppTests
         var viewModel = Assert.IsType<MainViewModel>(page.BindingContext);
         Assert.Same(page.FindByName<WebView>("webView"), viewModel.WebView);
         Assert.Equal("screen: splash", run.Phone.Shown.First(s => s.StartsWith("screen:")));
+        Assert.Equal("notice: No network connection. Please check your connection and try again, or visit https://www.gasutility.example", run.Phone.Screen());
     }
 }

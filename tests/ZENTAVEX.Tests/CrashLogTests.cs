@@ -34,15 +34,20 @@ public class CrashLogTests
     {
         using var api = new LoggingApi();
         var folder = Directory.CreateTempSubdirectory("zentavex-crash").FullName;
-        string crashLog;
+        string crashLog, deviceId;
         using (var run = new PhoneRun(folder: folder))
+        {
             crashLog = Crash(run, new InvalidOperationException("Payment failed", new TimeoutException("Gateway timed out")));
+            deviceId = Preferences.Get("DeviceId", "");
+        }
 
         using var next = new PhoneRun(api.BaseUrl, folder);
         var entry = LoggingTests.WaitForEntry(api, e => e.Message == "Crash occurred");
 
         Assert.Equal(LogLevel.Critical, entry.Severity);
-        var timestamp = JsonDocument.Parse(entry.AdditionalPropertiesJson!).RootElement.GetProperty("Timestamp").GetDateTime();
+        var metadata = JsonDocument.Parse(entry.AdditionalPropertiesJson!).RootElement;
+        Assert.Equal(deviceId, metadata.GetProperty("DeviceId").GetString());
+        var timestamp = metadata.GetProperty("Timestamp").GetDateTime();
         Assert.True(DateTime.Now - timestamp < TimeSpan.FromMinutes(1));
         var exception = JsonDocument.Parse(entry.LogObjectJson!).RootElement.GetProperty("Exception");
         Assert.Contains("Payment failed", exception.ToString());

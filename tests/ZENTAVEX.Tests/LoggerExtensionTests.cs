@@ -55,14 +55,15 @@ public class LoggerExtensionTests
     {
         var logger = new RecordingLogger();
         var watch = Stopwatch.StartNew();
-        Thread.Sleep(20);
+        Thread.Sleep(200);
         logger.LogTraceTime(watch);
 
         var (level, id, message, _) = Assert.Single(logger.Entries);
         Assert.Equal((LogLevel.Trace, 4000), (level, id.Id));
-        Assert.Matches(@"^TraceTimeLogsTheSectionAndRestartsTheWatch took \d+ milliseconds to complete\.$", message);
+        var logged = long.Parse(System.Text.RegularExpressions.Regex.Match(message, @"^TraceTimeLogsTheSectionAndRestartsTheWatch took (\d+) milliseconds to complete\.$").Groups[1].Value);
+        Assert.True(logged >= 200);
         Assert.True(watch.IsRunning);
-        Assert.True(watch.ElapsedMilliseconds < 20);
+        Assert.True(watch.ElapsedMilliseconds < logged);
     }
 
     [Fact]

@@ -205,4 +205,18 @@ public class SharedServicesTests
         Assert.Equal(MapType.Street, menu.MapTypeSelection);
         Assert.Contains(((IVisualTreeElement)menu).GetVisualTreeDescendants().OfType<Label>(), l => l.Text == "Satellite");
     }
+
+    public class RoutedPage : ContentPage;
+    public class ShellDeclaredPage : ContentPage;
+
+    [Fact]
+    public void PageRoutesAreRegisteredUnlessTheShellDeclaresThem()
+    {
+        using var run = LibraryApp.Start(new PermissionStandIn(PermissionStatus.Granted));
+        StartupExtensions.AddPageRoutes(typeof(SharedServicesTests).Assembly, [typeof(ShellDeclaredPage)]);
+
+        run.Wait(Shell.Current.GoToAsync(nameof(RoutedPage)));
+        Assert.IsType<RoutedPage>(Shell.Current.CurrentPage);
+        Assert.ThrowsAny<Exception>(() => run.Wait(Shell.Current.GoToAsync(nameof(ShellDeclaredPage))));
+    }
 }
