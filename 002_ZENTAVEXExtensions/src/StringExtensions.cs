@@ -90,7 +90,7 @@ namespace ZENTAVEX.Extensions
             var accountNumberDigits = GetDigitsOfLength(accountNumber, accountNumberLength);
 
             // Inputs with fewer than 16 digits come back unchanged; null stays null.
-            if (accountNumberDigits?.Length < accountNumberLength)
+            if (accountNumberDigits?.Length != accountNumberLength)
                 return accountNumber;
 
             // Output is 9 digits, the other 7, then two check digits, space separated.

@@ -53,7 +53,8 @@ public class ModelAndExtensionTests
     [Theory]
     [InlineData("1234-5678-9012-3456", "123456789 0123456 09")]
     [InlineData("12345", "12345")]
-    public void AccountNumberIsFormattedFromSixteenDigits(string number, string formatted)
+    [InlineData(null, null)]
+    public void AccountNumberIsFormattedFromSixteenDigits(string? number, string? formatted)
     {
         Assert.Equal(formatted, number.FormatAccountNumber());
     }
