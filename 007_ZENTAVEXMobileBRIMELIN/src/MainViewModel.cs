@@ -197,7 +197,8 @@ public partial class MainViewModel : ObservableObject, IInitViewModel
     {
         if( Email.Default.IsComposeSupported )
         {
-            var email = url.Substring( comTypeEmail.Length, url.Length - comTypeEmail.Length );
+            // The address ends where the query (subject, body) begins, and is percent-decoded.
+            var email = Uri.UnescapeDataString( url.Substring( comTypeEmail.Length, url.Length - comTypeEmail.Length ).Split( '?' )[0] );
             var option = await promptService.ShowActionSheetAsync(
                             string.Empty, AppResources.interceptConfirmationCancel, null, email );
 

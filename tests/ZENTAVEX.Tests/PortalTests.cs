@@ -53,11 +53,13 @@ public class PortalTests
         Assert.Equal(dialled, run.Phone.Shown.Contains("dialer opened: 5551234567"));
     }
 
-    [Fact]
-    public void MailtoLinkAsksThenComposesToTheAddress()
+    [Theory]
+    [InlineData("mailto:help@gasutility.example")]
+    [InlineData("mailto:help%40gasutility.example?subject=Bill%20question")]
+    public void MailtoLinkAsksThenComposesToTheAddress(string url)
     {
         using var run = new PhoneRun();
-        run.Phone.Tap("mailto:help@gasutility.example");
+        run.Phone.Tap(url);
         Assert.Equal(["help@gasutility.example", "Cancel"], run.Phone.OpenDialog!.Buttons);
 
         run.Phone.Answer("help@gasutility.example");

@@ -40,6 +40,7 @@ public class SharedServicesTests
         run.Phone.TapCancel();
         Assert.True(token.IsCancellationRequested);
         Assert.True(cancelled);
+        run.Phone.TapCancel();
 
         var bare = (ProgressSpinner)run.Service<IPromptService>().ShowProgressSpinner(null!);
         Assert.Equal(Colors.Transparent, bare.Color);

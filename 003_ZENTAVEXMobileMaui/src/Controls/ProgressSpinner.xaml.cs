@@ -30,10 +30,9 @@ public partial class ProgressSpinner : Popup
 
     private void Cancel_Clicked(object sender, EventArgs e)
     {
-        if (CancellationToken != null)
+        if (CancellationToken != null && !CancellationToken.IsCancellationRequested)
         {
-            // The source is disposed right after cancelling, so a second tap would cancel a
-            // disposed source.
+            // The source is disposed right after cancelling, so a second tap skips it.
             CancellationToken.Cancel();
             CancellationToken.Dispose();
         }

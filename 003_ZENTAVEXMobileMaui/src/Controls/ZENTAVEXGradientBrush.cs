@@ -36,14 +36,14 @@ public class ZENTAVEXGradientBrush : LinearGradientBrush
     private void setSnackBarBackgroundColor(List<Color> colors)
     {
         GradientStopCollection backColors = new GradientStopCollection();
-        // The last stop is pinned to 1 and the others use i/Count. For three colours the offsets
-        // are 0, 0.33 and 1; a single colour gets offset 1; an empty list leaves no stops.
+        // The last stop is pinned to 1 and the others use i/(Count - 1). For three colours the
+        // offsets are 0, 0.5 and 1; a single colour gets offset 1; an empty list leaves no stops.
         for (int i = 0; i < colors.Count; i++)
         {
             backColors.Add(new GradientStop
             {
                 Color = colors[i],
-                Offset = i == colors.Count - 1 ? 1 : (float)i / colors.Count
+                Offset = i == colors.Count - 1 ? 1 : (float)i / (colors.Count - 1)
             });
         }
         GradientStops = backColors;

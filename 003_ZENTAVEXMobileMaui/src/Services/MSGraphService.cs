@@ -33,7 +33,7 @@ public class MSGraphService : IMSGraphService
     /// - File</returns>
     public async Task<List<DriveItem>> GetOneDriveRootFilesAsync()
     {
-        var client = await GetClientAsync();
+        using var client = await GetClientAsync();
         // The drive id is fetched on every call, which adds a round trip before listing. A null
         // response leaves the id null.
         var driveid = (await client.Me.Drive.GetAsync())?.Id;
@@ -54,7 +54,7 @@ public class MSGraphService : IMSGraphService
     /// - File</returns>
     public async Task<List<DriveItem>> GetOneDriveFilesFromFolderAsync(string itemId)
     {
-        var client = await GetClientAsync();
+        using var client = await GetClientAsync();
         var driveid = (await client.Me.Drive.GetAsync())?.Id;
         var result = await client.Drives[driveid].Items[itemId].Children.GetAsync();
         return result?.Value;
@@ -62,8 +62,8 @@ public class MSGraphService : IMSGraphService
 
     private async Task<GraphServiceClient> GetClientAsync()
     {
-        // A new Graph client is built per call. The bearer provider asks the silent token provider
-        // for a token on each request, so no interactive prompt happens here.
+        // A new Graph client is built per call, and the caller disposes it. The bearer provider asks
+        // the silent token provider for a token on each request, so no interactive prompt happens here.
         MSGraphSilentTokenProvider silentTokenProvider = new MSGraphSilentTokenProvider(pca);
         var authProvider = new Microsoft.Kiota.Abstractions.Authentication.BaseBearerTokenAuthenticationProvider(silentTokenProvider);
         return new GraphServiceClient(authProvider);

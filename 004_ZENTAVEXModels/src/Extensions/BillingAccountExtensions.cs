@@ -15,14 +15,13 @@ namespace ZENTAVEX.Models.Extensions
         /// <exception cref="ArgumentException"></exception>
         public static CompanyShortName GetCompanyFromBillingAccountNumber(this string billingAccountNumber)
         {
-            // Blank input, or input shorter than two characters, throws before the prefix is read.
-            if (string.IsNullOrWhiteSpace(billingAccountNumber) || billingAccountNumber.Length < 2)
+            // Blank input, or input shorter than two characters once trimmed, throws before the
+            // prefix is read.
+            if (string.IsNullOrWhiteSpace(billingAccountNumber) || billingAccountNumber.Trim().Length < 2)
             {
                 throw new ArgumentException("billingAccountNumber must be at least 2 digits long to determine company.");
             }
 
-            // The length check runs before Trim, so " 2" passes it, is trimmed to "2", and then
-            // Substring throws ArgumentOutOfRangeException.
             switch (billingAccountNumber.Trim().Substring(0, 2))
             {
                 case "21":

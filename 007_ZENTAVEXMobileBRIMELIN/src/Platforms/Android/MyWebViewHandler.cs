@@ -22,6 +22,8 @@ public class MyWebViewHandler : WebViewHandler
 class MyJSInterface : Java.Lang.Object
 {
     Context context;
+    // Keeps the off-screen receipt view alive until its page has loaded and is printed.
+    global::Android.Webkit.WebView printView;
     public MyJSInterface(Context context)
     {
         this.context = context;
@@ -35,12 +37,26 @@ class MyJSInterface : Java.Lang.Object
     {
         MainThread.BeginInvokeOnMainThread(() => {
             var printManager = (PrintManager)context.GetSystemService(Context.PrintService);
-            var webView = new global::Android.Webkit.WebView(context);
+            var webView = printView = new global::Android.Webkit.WebView(context);
+            // The receipt is printed once its page has finished loading, so it prints rendered.
+            webView.SetWebViewClient(new PrintWhenLoadedClient(printManager));
             // The base URL lets relative links in the receipt markup resolve against the portal.
             webView.LoadDataWithBaseURL(Constants.WebUrl, html.ToString(), "text/html", null, null);
-
-            printManager.Print("Gas Payment Receipt", webView.CreatePrintDocumentAdapter("Gas Payment"), null);
         });
         
+    }
+}
+
+class PrintWhenLoadedClient : WebViewClient
+{
+    PrintManager printManager;
+    public PrintWhenLoadedClient(PrintManager printManager)
+    {
+        this.printManager = printManager;
+    }
+
+    public override void OnPageFinished(global::Android.Webkit.WebView view, string url)
+    {
+        printManager.Print("Gas Payment Receipt", view.CreatePrintDocumentAdapter("Gas Payment"), null);
     }
 }
