@@ -56,6 +56,7 @@ public class DownloadTests
         Assert.DoesNotContain("popup closed: ProgressSpinner", run.Phone.Shown);
 
         run.Phone.TapCancel();
+        run.Until(() => run.Phone.Shown.Contains("popup closed: ProgressSpinner"));
         Assert.Contains("popup closed: ProgressSpinner", run.Phone.Shown);
         Assert.DoesNotContain(run.Phone.Shown, s => s.StartsWith("snack bar"));
     }

@@ -18,6 +18,8 @@ public sealed class TestServer : IDisposable
         probe.Stop();
         listener.Prefixes.Add(Url);
         listener.Start();
+        // Closing the listener faults the loop; the fault is observed, so that it does not reach a
+        // later test's app as an unobserved task exception.
         Task.Run(async () =>
         {
             while (listener.IsListening)
@@ -28,7 +30,7 @@ public sealed class TestServer : IDisposable
                 await context.Response.OutputStream.WriteAsync(body).ConfigureAwait(false);
                 context.Response.Close();
             }
-        });
+        }).ContinueWith(t => t.Exception, TaskContinuationOptions.OnlyOnFaulted);
     }
 
     public string Url { get; }
