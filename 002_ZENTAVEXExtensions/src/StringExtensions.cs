@@ -39,10 +39,10 @@ namespace ZENTAVEX.Extensions
         /// </summary>
         public static string GetCheckDigits(this string data)
         {
-            int oddTotal = 0;
-            int evenTotal = 0;
-            int oddCheckDigits = 0;
-            int evenCheckDigits = 1;
+            int weightedTotal = 0;
+            int firstCheckDigit = 0;
+            int secondCheckDigit = 0;
+            int position = 1;
 
             foreach (var character in data)
             {
@@ -50,35 +50,35 @@ namespace ZENTAVEX.Extensions
 
                 // Every second digit, from the second on, is doubled and its digits summed, so 7
                 // becomes 14, then 5.
-                if (evenCheckDigits % 2 == 0)
+                if (position % 2 == 0)
                 {
                     digit = digit * 2;
                     digit = digit % 10 + digit / 10;
                 }
 
-                oddTotal += digit;
-                evenCheckDigits++;
+                weightedTotal += digit;
+                position++;
             }
 
             // The second output digit brings the weighted total up to a multiple of 10; for a
             // total of 43 it is 7.
-            var remainder = oddTotal % 10;
+            var remainder = weightedTotal % 10;
 
             if (remainder > 0)
-                oddCheckDigits = 10 - remainder;
+                secondCheckDigit = 10 - remainder;
 
             // The first output digit repeats the step with the second digit doubled and added in,
             // giving a two-character result.
-            var total = oddCheckDigits * 2;
+            var total = secondCheckDigit * 2;
             total = total % 10 + total / 10;
-            total += oddTotal;
+            total += weightedTotal;
 
             remainder = total % 10;
 
             if (remainder > 0)
-                evenTotal = 10 - remainder;
+                firstCheckDigit = 10 - remainder;
 
-            return $"{evenTotal}{oddCheckDigits}";
+            return $"{firstCheckDigit}{secondCheckDigit}";
         }
 
         public static string FormatAccountNumber(this string accountNumber)
@@ -108,10 +108,10 @@ namespace ZENTAVEX.Extensions
             if (zipCode?.Length <= 5)
                 return new Tuple<string, string>(zipCode, null);
 
-            var z1 = zipCode?[..5];
-            var z2 = zipCode?[5..];
+            var fiveDigitZip = zipCode?[..5];
+            var extension = zipCode?[5..];
 
-            return new Tuple<string, string>(z1, z2);
+            return new Tuple<string, string>(fiveDigitZip, extension);
         }
 
         public static string StripPhoneNumberFormatting(this string value)
