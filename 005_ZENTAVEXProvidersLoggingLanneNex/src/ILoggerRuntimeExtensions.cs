@@ -55,9 +55,7 @@ public static class ILoggerRuntimeExtensions
     /// </summary>
     public static ZentavexMsILogger ForTopic(this Microsoft.Extensions.Logging.ILogger logger, string topic)
     {
-        ZentavexMsILogger lhs = new ZentavexMsILogger(logger);
-
-        return lhs.ForTopic(topic);
+        return new ZentavexMsILogger(logger).ForTopic(topic);
     }
 
     /// <summary>
@@ -71,9 +69,7 @@ public static class ILoggerRuntimeExtensions
 
     public static ZentavexMsILogger LogObject(this Microsoft.Extensions.Logging.ILogger logger, object logObject, string? nameOfObject = null)
     {
-        ZentavexMsILogger lhs = new ZentavexMsILogger(logger);
-
-        return lhs.LogObject(logObject, nameOfObject);
+        return new ZentavexMsILogger(logger).LogObject(logObject, nameOfObject);
     }
 
     /// <summary>
