@@ -18,9 +18,9 @@ namespace ZENTAVEX.Providers.Logging.LanneNex.Mobile.Enrichers
             // An unset setting returns null, and then no property is added.
             if (value != null)
             {
-                var pat = propertyFactory.CreateProperty(key, value);
+                var property = propertyFactory.CreateProperty(key, value);
                 // Overwrites an existing property of the same name.
-                logEvent.AddOrUpdateProperty(pat);
+                logEvent.AddOrUpdateProperty(property);
             }
         }
     }

@@ -34,7 +34,7 @@ namespace ZENTAVEX.Providers.Logging.LanneNex.Mobile.Sinks
         {
             if (RestService is not null)
             {
-                List<QueueLog> _batch = [];
+                List<QueueLog> queueLogs = [];
 
                 // A failure building one entry drops only that entry; the rest of the batch is
                 // still sent.
@@ -62,16 +62,16 @@ namespace ZENTAVEX.Providers.Logging.LanneNex.Mobile.Sinks
                             });
 
                         /* json object containing MetaData */
-                        var group = groupedProperties.FirstOrDefault(g => g.Key == metadataKey)?.ToDictionary(x => x.Key, x => x.Value);
-                        if (group != null)
-                            queueLog.AdditionalPropertiesJson = SerializeLogEventProperties(group);
+                        var metadataProperties = groupedProperties.FirstOrDefault(g => g.Key == metadataKey)?.ToDictionary(x => x.Key, x => x.Value);
+                        if (metadataProperties != null)
+                            queueLog.AdditionalPropertiesJson = SerializeLogEventProperties(metadataProperties);
 
                         /* json object containing LogObject */
-                        var _group = groupedProperties.FirstOrDefault(g => g.Key == logObjectKey)?.ToDictionary(x => x.Key, x => x.Value);
-                        if (_group != null)
-                            queueLog.LogObjectJson = SerializeLogEventProperties(_group);
+                        var logObjectProperties = groupedProperties.FirstOrDefault(g => g.Key == logObjectKey)?.ToDictionary(x => x.Key, x => x.Value);
+                        if (logObjectProperties != null)
+                            queueLog.LogObjectJson = SerializeLogEventProperties(logObjectProperties);
 
-                        _batch.Add(queueLog);
+                        queueLogs.Add(queueLog);
                     }
                     catch
                     {
@@ -84,7 +84,7 @@ namespace ZENTAVEX.Providers.Logging.LanneNex.Mobile.Sinks
                 try
                 {
                     // Send batch log to API
-                    await RestService.PostNoLog<DataResponse<bool>>(endpoint, _batch);
+                    await RestService.PostNoLog<DataResponse<bool>>(endpoint, queueLogs);
                 }
                 catch
                 {
@@ -109,26 +109,26 @@ namespace ZENTAVEX.Providers.Logging.LanneNex.Mobile.Sinks
         )
         {
             bool commaRequired = false;
-            using var stringBuilder = new StringWriter();
-            stringBuilder.Write('{');
+            using var stringWriter = new StringWriter();
+            stringWriter.Write('{');
             foreach (var prop in logEventProperties)
             {
                 if (commaRequired)
                 {
-                    stringBuilder.Write(',');
+                    stringWriter.Write(',');
                 }
                 else
                 {
                     commaRequired = true;
                 }
 
-                stringBuilder.Write("\"" + prop.Key + "\":");
+                stringWriter.Write("\"" + prop.Key + "\":");
                 new JsonValueFormatter(typeTagName: null)
-                    .Format(prop.Value, stringBuilder);
+                    .Format(prop.Value, stringWriter);
             }
 
-            stringBuilder.Write('}');
-            return stringBuilder.ToString();
+            stringWriter.Write('}');
+            return stringWriter.ToString();
         }
 
         private static Microsoft.Extensions.Logging.LogLevel MapSerilogLogLevel(LogEventLevel logEventLevel)
