@@ -30,7 +30,7 @@ public static class StartupExtensions
             services.AddTransient(type.AsType());
 
         var viewModels = assembly.DefinedTypes.
-            Where(e => typeof(ObservableObject).IsAssignableFrom((Type)e));
+            Where(e => typeof(ObservableObject).IsAssignableFrom(e));
 
         foreach (var type in viewModels)
             services.AddTransient(type.AsType());

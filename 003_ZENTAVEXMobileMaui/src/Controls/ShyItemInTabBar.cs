@@ -69,8 +69,8 @@ public static class ShyItemInTabBar
         Shell.Current.Navigating -= hideTabBarHandler;
         if (onDisappearingHandler is not null)
         {
-            if (sender is BaseShellItem shall)
-                shall.Disappearing -= onDisappearingHandler;
+            if (sender is BaseShellItem shellItem)
+                shellItem.Disappearing -= onDisappearingHandler;
             else if (sender is Page page)
                 page.Disappearing -= onDisappearingHandler;
         }

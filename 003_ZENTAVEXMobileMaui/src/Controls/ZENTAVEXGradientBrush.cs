@@ -26,27 +26,27 @@ public class ZENTAVEXGradientBrush : LinearGradientBrush
     /// </summary>
     private static void ColorChanged(BindableObject bindable, object oldValue, object newValue)
     {
-        var gradients = newValue as List<Color>;
-        if (gradients != null)
+        var colors = newValue as List<Color>;
+        if (colors != null)
         {
-            (bindable as ZENTAVEXGradientBrush)?.setSnackBarBackgroundColor(gradients);
+            (bindable as ZENTAVEXGradientBrush)?.SetGradientStops(colors);
         }
     }
 
-    private void setSnackBarBackgroundColor(List<Color> colors)
+    private void SetGradientStops(List<Color> colors)
     {
-        GradientStopCollection backColors = new GradientStopCollection();
+        GradientStopCollection gradientStops = new GradientStopCollection();
         // The last stop is pinned to 1 and the others use i/(Count - 1). For three colours the
         // offsets are 0, 0.5 and 1; a single colour gets offset 1; an empty list leaves no stops.
         for (int i = 0; i < colors.Count; i++)
         {
-            backColors.Add(new GradientStop
+            gradientStops.Add(new GradientStop
             {
                 Color = colors[i],
                 Offset = i == colors.Count - 1 ? 1 : (float)i / (colors.Count - 1)
             });
         }
-        GradientStops = backColors;
+        GradientStops = gradientStops;
     }
     #endregion
 }

@@ -142,8 +142,8 @@ namespace ZENTAVEX.Mobile.Maui.Services
             var filePath = Path.Combine(FileSystem.Current.AppDataDirectory, crashLogFile);
             if (File.Exists(filePath))
             {
-                using var InputStream = File.OpenRead(filePath);
-                using var reader = new StreamReader(InputStream);
+                using var inputStream = File.OpenRead(filePath);
+                using var reader = new StreamReader(inputStream);
                 var jsonString = await reader.ReadToEndAsync();
                 // An empty or whitespace file counts as no crash log and is left in place.
                 if (string.IsNullOrWhiteSpace(jsonString))
