@@ -137,15 +137,14 @@ public partial class MainViewModel : ObservableObject, IInitViewModel
     private async Task HandleGoogleMap( string url )
     {
         url = HttpUtility.UrlDecode( url );
-        var e    = "@";
         // Expects coordinates after "@" up to "z/", e.g. "…/@52.1,4.3,15z/…" gives latitude 52.1
         // and longitude 4.3. A URL without that pattern opens nothing.
-        int start   = url.IndexOf( e[ 0 ] );
+        int start   = url.IndexOf( '@' );
         if( start > 0 )
         {
             var    separator = "z/";
-            string tmp       = url.Substring( start, url.Length - start );
-            int    end       = tmp.IndexOf( separator );
+            string fromAt    = url.Substring( start, url.Length - start );
+            int    end       = fromAt.IndexOf( separator );
             if( end > 0 )
             {
                 // Takes the text between "@" and the first "z/" after it, then splits on commas;

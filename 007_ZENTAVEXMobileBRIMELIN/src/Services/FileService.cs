@@ -57,19 +57,18 @@ public class FileService : IFileService
 
     public async Task DownloadFileFromBlobAsync(WebView webView, string url)
     {
-        var cancellationToken = new CancellationTokenSource();
+        var cancellationTokenSource = new CancellationTokenSource();
         // The spinner's token is the only way out of the polling loop below.
-        var spinner = promptService.ShowProgressSpinner(string.Empty, cancellationToken);
+        var spinner = promptService.ShowProgressSpinner(string.Empty, cancellationTokenSource);
 
         try
         {
             await webView.EvaluateJavaScriptAsync(downloadBlobJavascript(url));
-            var data = String.Empty;
-            data = await webView.EvaluateJavaScriptAsync("window.result");
+            var data = await webView.EvaluateJavaScriptAsync("window.result");
             // Polls every 300 ms until the script fills window.result or the spinner is cancelled;
             // a cancelled empty result reaches SaveBase64StringAsync, which ignores strings not
             // starting with "data:".
-            while(!cancellationToken.IsCancellationRequested && data == string.Empty)
+            while(!cancellationTokenSource.IsCancellationRequested && data == string.Empty)
             {
                 await Task.Delay(300);
                 data = await webView.EvaluateJavaScriptAsync("window.result");
